@@ -86,7 +86,7 @@ public class AIInput : MonoBehaviour {
         //AI数据
         aiData = aii;
         //AI主要手
-        if (aiData.aiHandState == AIHandState.Random)
+        if (aiData.aiHandState == AIHandState.Ran)
         {
             // Random.value is at most 1, so dividing by 10 and comparing with 0.05 is the same
             // test as Random.value > 0.5; for example, 0.6 gives 0.06 and picks Left.
@@ -202,7 +202,7 @@ public class AIInput : MonoBehaviour {
             aiData.mainHand.waveOutValue = Random.Range(-0.25f, 0.25f);
         }
         //主手回正位置
-        if (aiData.mainHand.recoverSide == RecoverSide.Random)
+        if (aiData.mainHand.recoverSide == RecoverSide.Ran)
         {
             if(Random.value > 0.5f)
             {
@@ -238,7 +238,7 @@ public class AIInput : MonoBehaviour {
             aiData.subHand.waveOutValue = Random.Range(-0.25f, 0.25f);
         }
         //副手回正位置
-        if (aiData.subHand.recoverSide == RecoverSide.Random)
+        if (aiData.subHand.recoverSide == RecoverSide.Ran)
         {
             if (Random.value > 0.5f)
             {

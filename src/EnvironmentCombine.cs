@@ -1,12 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum EnvironmentType
-{
-    Farfrom,
-    Landground
-}
-
 /// <summary>
 /// Scatters num prefab instances in Awake, then in Start hands off to a drift or ground-extension
 /// component and removes itself.

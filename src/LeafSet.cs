@@ -1,16 +1,10 @@
 using UnityEngine;
 
-public enum DirType
-{
-    Spherical_Shape,
-    Cylindrical_Shape
-}
-
 public class LeafSet : MonoBehaviour
 {
 
     [HideInInspector]
-    public DirType faceType = DirType.Spherical_Shape;
+    public DirType faceType = DirType.OnPos;
 
     TreeGroupSet group;
 
@@ -61,7 +55,7 @@ public class LeafSet : MonoBehaviour
     {
         camTrans = Camera.current.transform;
 
-        if (faceType == DirType.Spherical_Shape)
+        if (faceType == DirType.OnPos)
         {
             // Looks at the point mirrored through itself, so its forward axis points away from the
             // camera.

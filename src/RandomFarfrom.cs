@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public enum FarfromType
-{
-    Watermark,
-    Cloud
-}
-
 public class RandomFarfrom : MonoBehaviour
 {
     public void Initialize(float distance, float scale, float minHeight, float maxHeight, FarfromType farFromType)

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-public enum AttackState{Prepare,Left,Right,Both}
-public enum MoveState{Stand,Walk,Run,Jump,Squat}
-public enum HandState{Left,Right}
-public enum PostureState{Left, Right}
 public class RoleController : MonoBehaviour {//角色控制器
 	private int playerNum;
 	public InputData input;                           //输入数据
@@ -142,7 +138,7 @@ public class RoleController : MonoBehaviour {//角色控制器
 	void GetMeleeWeapons(HandState hs){
 		if(equip.MeleeWeaponNum()>0){         //有近战武器而
 			if(equip.GetHolding(hs,true)){         //此手有持有
-				if(equip.GetHolding(hs,true).GetWeaponType()!=WeaponType.Melee){
+				if(equip.GetHolding(hs,true).GetWeaponType()!=WeaponType.Sword){
 					WearOrTake(hs);
 				}
 			}else{
@@ -186,8 +182,8 @@ public class RoleController : MonoBehaviour {//角色控制器
 					autoArm=true;
 				}
 			}
-		}else if((leftWeaponSet&&leftWeaponSet.GetWeaponType()==WeaponType.Melee)
-		         ||(rightWeaponSet&&rightWeaponSet.GetWeaponType()==WeaponType.Melee)){
+		}else if((leftWeaponSet&&leftWeaponSet.GetWeaponType()==WeaponType.Sword)
+		         ||(rightWeaponSet&&rightWeaponSet.GetWeaponType()==WeaponType.Sword)){
 			autoArm=false;
 		}
 
@@ -200,11 +196,11 @@ public class RoleController : MonoBehaviour {//角色控制器
 			handleArea.localEulerAngles=Vector3.zero;
 			ApplyLeftHand();
 			ApplyRightHand();
-		}else if(leftWeaponSet&&leftWeaponSet.GetWeaponHand()==ArmState.Lefthand){
+		}else if(leftWeaponSet&&leftWeaponSet.GetWeaponHand()==WeaponHand.OneHand){
 			if(!rightWeaponSet){                              //没有副武器
 				ApplyRightHand();
 			}
-		}else if(rightWeaponSet&&rightWeaponSet.GetWeaponHand()==ArmState.Lefthand&&!leftWeaponSet){
+		}else if(rightWeaponSet&&rightWeaponSet.GetWeaponHand()==WeaponHand.OneHand&&!leftWeaponSet){
 			ApplyLeftHand();
 		}
 
@@ -766,7 +762,7 @@ public class RoleController : MonoBehaviour {//角色控制器
 
 				float p=Vector2.Distance(leftWeaponSet.GetPos(),rightWeaponSet.GetPos());
 				float dm=0;
-				if(leftWeaponSet.GetWeaponType()==WeaponType.Melee&&rightWeaponSet.GetWeaponType()==WeaponType.Melee){
+				if(leftWeaponSet.GetWeaponType()==WeaponType.Sword&&rightWeaponSet.GetWeaponType()==WeaponType.Sword){
 					dm=0.24f;//近战武器之间间距保持在此水平才会交汇
 					if(p<dm){
 						// When the two melee weapons are closer than dm, both are pushed apart

@@ -4,7 +4,7 @@ public class ShootSet : MonoBehaviour
 {
 
     [HideInInspector]
-    public DirType faceType = DirType.Spherical_Shape;
+    public DirType faceType = DirType.OnPos;
 
     TreeGroupSet group;
 
@@ -46,7 +46,7 @@ public class ShootSet : MonoBehaviour
     void FaceChange()
     {
         camTrans = Camera.current.transform;
-        if (faceType == DirType.Spherical_Shape)
+        if (faceType == DirType.OnPos)
         {
             transform.LookAt(2 * transform.position - camTrans.position);
         }

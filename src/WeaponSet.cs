@@ -373,7 +373,7 @@ public class WeaponSet : MonoBehaviour {
 				}
 			}
 			
-			if(state == AttackState.None) {
+			if(state == AttackState.Prepare) {
 				// When idle the spring drops to a third of its strength so the weapon hangs
 				// loosely. SetSpringValue lowers it at once and raises it gradually.
 				SetSpringValue(0.33f * initialSpring);
@@ -603,7 +603,7 @@ public class WeaponSet : MonoBehaviour {
 		}
 		else {
 			// A one-handed sword ignores the state belonging to the other hand.
-			if(state == AttackState.None || (armState == ArmState.Lefthand && state == AttackState.Right) || (armState == ArmState.Righthand && state == AttackState.Left)) {
+			if(state == AttackState.Prepare || (armState == ArmState.Lefthand && state == AttackState.Right) || (armState == ArmState.Righthand && state == AttackState.Left)) {
 				isAttacking = false;
 				SetSpringValue(0.33f * initialSpring);
 				attackState = state;
@@ -716,7 +716,7 @@ public class WeaponSet : MonoBehaviour {
 					isAttacking = false;
 					
 					//Keep previous state
-					if((attackState == AttackState.None) || (armState == ArmState.Lefthand && attackState == AttackState.Left) || (armState == ArmState.Righthand && attackState == AttackState.Right)) {
+					if((attackState == AttackState.Prepare) || (armState == ArmState.Lefthand && attackState == AttackState.Left) || (armState == ArmState.Righthand && attackState == AttackState.Right)) {
 						if(posRound.y < -0.75f) {
 							areaTilt = Mathf.LerpAngle(areaTilt, Mathf.Max(-60, squatAngle + (posRound.y + 0.75f) * 60), 20 * Time.fixedDeltaTime);
 						}
@@ -786,7 +786,7 @@ public class WeaponSet : MonoBehaviour {
 	
 	void SetShield(Vector2 value, AttackState state, float tv, float td, float squat) {			
 		// Unlike the sword, an idle shield keeps full spring so it does not sag.
-		if(state == AttackState.None || (armState == ArmState.Lefthand && state == AttackState.Right) || (armState == ArmState.Righthand && state == AttackState.Left)) {
+		if(state == AttackState.Prepare || (armState == ArmState.Lefthand && state == AttackState.Right) || (armState == ArmState.Righthand && state == AttackState.Left)) {
 			SetSpringValue(initialSpring);
 			isAttacking = false;
 		}
@@ -854,7 +854,7 @@ public class WeaponSet : MonoBehaviour {
 		Vector2 posRound;
 		posRound.x = posRadius * Angle.Cos(posDegree);
 		posRound.y = posRadius * Angle.Sin(posDegree);
-		if(state == AttackState.None) {
+		if(state == AttackState.Prepare) {
 			SetSpringValue(initialSpring);
 			posRound.y = Mathf.Lerp(posRound.y, -0.75f, 5 * Time.fixedDeltaTime);
 		}
@@ -970,7 +970,7 @@ public class WeaponSet : MonoBehaviour {
 		}
 			
 		//Arrow
-		if(state == AttackState.Right || state == AttackState.None) {
+		if(state == AttackState.Right || state == AttackState.Prepare) {
 			pullTimer = 0;
 			bowstringValue = 0;
 			if(currentArrow) {
@@ -989,7 +989,7 @@ public class WeaponSet : MonoBehaviour {
 			}
 			else {
 				// A new arrow is nocked only when entering Left directly from idle.
-				if(attackState == AttackState.None) {
+				if(attackState == AttackState.Prepare) {
 					GetArrow();
 				}
 			}
