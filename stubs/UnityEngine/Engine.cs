@@ -150,7 +150,7 @@ namespace UnityEngine
 			if (Time.captureFramerate > 0) dt = 1f / Time.captureFramerate;
 			Time.frameCount++;
 			Time.unscaledDeltaTime = dt;
-			Input.BeginFrame(dt);
+			Input.BeginFrame();
 			RunStarts();
 			float target = Time.time + dt * Time.timeScale;
 			if (Time.timeScale > 0 && Time.fixedDeltaTime > 0)
@@ -161,6 +161,7 @@ namespace UnityEngine
 					Time.fixedTime += Time.fixedDeltaTime;
 					Time.time = Time.fixedTime;
 					Broadcast("FixedUpdate", true);
+					DestroyDue();
 					RunStarts();
 				}
 			}
@@ -197,10 +198,16 @@ namespace UnityEngine
 			Camera.current = null;
 		}
 
-		static void EndOfFrame()
+		// Destroys take effect after each fixed step and at the end of the frame.
+		static void DestroyDue()
 		{
 			foreach (var entry in destroyQueue.ToArray())
 				if (entry.Value <= Time.time) { destroyQueue.Remove(entry); DestroyNow(entry.Key); }
+		}
+
+		static void EndOfFrame()
+		{
+			DestroyDue();
 			if (levelToLoad != null)
 			{
 				string name = levelToLoad;
