@@ -6,7 +6,7 @@ using UnityEngine;
 public class TreeSet : MonoBehaviour {
 
 	void Awake () {
-		for (int i=0; i<transform.childCount; i++) {
+		for (int i=transform.childCount-1; i>=0; i--) {
 			transform.GetChild(i).parent = transform.parent;
 		}
 		Destroy(gameObject);
