@@ -7,7 +7,7 @@ public class CameraTests
 			.GetComponentInChildren<RoleController>();
 	}
 
-	static CameraSet ViewOf(RoleController role) { return Object.FindObjectsOfType<CameraSet>().Single(c => Play.Get(c, "role") == role); }
+	static CameraSet ViewOf(RoleController role) { return Object.FindObjectsOfType<CameraSet>().Single(c => (RoleController)Play.Get(c, "role") == role); }
 
 	// Where the view sits for a distance d behind the head.
 	static Vector3 Behind(Transform head, float d) { return head.position - d * (head.forward - 0.25f * Vector3.up); }
