@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		public static List<GameObject> objects = new List<GameObject>();
+		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		internal static bool buildingAsset;
 		static int deferDepth;
@@ -100,8 +100,6 @@ namespace UnityEngine
 					.FirstOrDefault(mi => mi.Name == name && mi.GetParameters().Length <= 1);
 			return methods[key] = found;
 		}
-
-		internal static bool Has(Component c, string name) { return Method(c.GetType(), name) != null; }
 
 		// Calls a message method as Unity does: any visibility, with the argument where it takes one.
 		internal static void Call(Component c, string name, object arg)

@@ -10,13 +10,7 @@ namespace UnityEngine
 		string tagValue = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name)
-		{
-			this.name = name;
-			isAsset = Engine.buildingAsset;
-			if (!isAsset) Engine.objects.Add(this);
-			AddComponent<Transform>();
-		}
+		public GameObject(string name) : this(name, Engine.buildingAsset) { AddComponent<Transform>(); }
 		internal GameObject(string name, bool asset)
 		{
 			this.name = name;
