@@ -51,12 +51,12 @@ public class AIInfo{
 
     /// <summary>
     /// Plain float and enum fields are copied as values. The nested objects are rebuilt field by
-    /// field, so the copy shares no DisRange or HandHabit instance with aii. handState is not
-    /// copied.
+    /// field, so the copy shares no DisRange or HandHabit instance with aii.
     /// </summary>
     public AIInfo(AIInfo aii)
     {
         aiHandState = aii.aiHandState;
+        handState = aii.handState;
         attackGap = aii.attackGap;
         attackLast = aii.attackLast;
         attackCaution = aii.attackCaution;

@@ -423,7 +423,7 @@ public class Equipment : MonoBehaviour
 
         // Each stored weapon is briefly worn in the left hand so it can go through the same throw
         // path.
-        for (i = 0; i < maxWeapon; i++)
+        for (int i = 0; i < maxWeapon; i++)
         {
             if (weapon[i])
             {

@@ -659,7 +659,7 @@ public class GameSystem : MonoBehaviour {
                         }
                     }
                 }
-                else
+                else if (!isNextStarter)
                 {
                     for (int i = 0; i < liveCounter.Length; i++)
                     {
@@ -667,7 +667,8 @@ public class GameSystem : MonoBehaviour {
                         {
                             // Scans the losing-side survivors from a random slot, wrapping with j
                             // % maxWarriors. The last computer found in that order becomes
-                            // survivedAI. This runs every frame after the fight ends.
+                            // survivedAI. This runs every frame after the fight ends, until the menu
+                            // chooses the start screen.
                             int startIndex = Random.Range(0, maxWarriors);
                             for (int j = startIndex; j < startIndex + maxWarriors; j++)
                             {

@@ -11,7 +11,6 @@ public class Head : MonoBehaviour
     public void SetHeadAndElse(int camp)
     {
         head = transform.parent.parent.FindChild("Role").FindChild("Head").FindChild("HeadFlesh");
-        pitch = transform.parent.parent.FindChild("Role").parent.GetComponent<RoleFeature>().GetTone();//头部与人物设定的音质绑定，这样整个人物的音调较为和谐
 
         Transform hat = transform.FindChild("Hat");
         hat.GetComponent<MeshFilter>().mesh = RoleManager.hat[camp];
@@ -21,6 +20,11 @@ public class Head : MonoBehaviour
         hat.GetComponent<MeshCollider>().convex = true;
 
         renderer.material.color = ColorManager.mainColour;
+    }
+
+    void Start()
+    {
+        pitch = transform.parent.parent.FindChild("Role").parent.GetComponent<RoleFeature>().GetTone();//头部与人物设定的音质绑定，这样整个人物的音调较为和谐
     }
 
     void Update()

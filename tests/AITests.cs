@@ -47,6 +47,7 @@ public class AITests
 			AIInfo d = AI(f).GetAI();
 			Assert.Equal(3f, d.attackGap);
 			Assert.Equal(HandState.Right, d.handState);
+			Assert.Equal(HandState.Right, f.GetComponentInChildren<RoleController>().GetHandState());
 			Assert.Equal(RecoverSide.OwnSide, d.subHand.recoverSide);
 			Assert.NotEqual(RecoverSide.Ran, d.mainHand.recoverSide);
 			Assert.InRange(d.attackLast, 0.25f, 2f);

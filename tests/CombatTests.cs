@@ -85,11 +85,14 @@ public class CombatTests
 		Transform person = foe.transform.parent, cloth = person.FindChild("Substitute/BodyCloth");
 		Transform headCloth = person.FindChild("Substitute/HeadCloth"), hat = headCloth.FindChild("Hat");
 		Transform handle = foe.transform.FindChild("Body/BodyFlesh/BodyHandle");
-		Transform stored = person.FindChild("ShuangshouYanlingdao(Clone)");
+		for (int i = 0; i < 2; i++)
+			foe.GetComponent<Equipment>().GetEquipment(((GameObject)Object.Instantiate(Resources.Load("Weapon/DanshouYanlingdao"))).transform);
+		Transform[] stored = person.Cast<Transform>().Where(t => t.GetComponent<WeaponSet>()).ToArray();
+		Assert.Equal(3, stored.Length);
 		Hit(w, 30f, "Head/HeadFlesh");
 		Play.Frames(30);
 		Assert.True(foe == null && person.GetComponent<RoleFeature>() == null);
-		Assert.Equal("System", stored.parent.name);
+		Assert.All(stored, s => Assert.Equal("System", s.parent.name));
 		Assert.Equal(headCloth.parent, hat.parent);
 		Assert.Equal(person, handle.parent);
 		Assert.False(hat.rigidbody.isKinematic || handle.rigidbody.isKinematic);

@@ -187,7 +187,10 @@ public class GameSystemTests
 		Play.Frames(10);
 		Assert.True(first == null);
 		Assert.Equal(2, Fighters().Length);
-		AIManager.survivedAI = new AIInfo(Fighters().Single(r => r.IsAI()).aiInfo);
+		Kill(Fighters().Single(r => !r.IsAI()));
+		Play.Frames(5);
+		Assert.NotNull(AIManager.survivedAI);
+		Play.Press(KeyCode.Backspace);
 		Play.Press(KeyCode.Escape);
 		Play.Press(KeyCode.UpArrow);
 		Play.Press(KeyCode.Return);

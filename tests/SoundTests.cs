@@ -101,6 +101,8 @@ public class SoundTests
 		Head head = Object.FindObjectsOfType<Head>()[0];
 		Play.Frames(1);
 		head.VoicePlay("SufferIn");
+		float tone = head.transform.parent.parent.GetComponent<RoleFeature>().GetTone();
+		Assert.InRange(head.audio.pitch, tone - 0.1f, tone + 0.1f);
 		head.VoicePlay("BreathOut");
 		Assert.StartsWith("SufferIn", head.audio.clip.name);
 		head.VoicePlay("SufferOut");
