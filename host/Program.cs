@@ -78,7 +78,8 @@ namespace Host
 					int width = lines[i].Sum(ch => ch > 0x1100 ? 2 : 1);
 					int row = (int)((r.rect.y + r.rect.height / 2) / Screen.height * rows) - lines.Length / 2 + i;
 					int col = (int)((r.rect.x + r.rect.width / 2) / Screen.width * cols) - width / 2;
-					string mark = r.fontStyle == FontStyle.BoldAndItalic ? "\x1b[1;7m" : r.fontStyle == FontStyle.Bold ? "\x1b[1m" : "";
+					string mark = r.fontStyle == FontStyle.BoldAndItalic ? "\x1b[1;7m" : r.fontStyle == FontStyle.Bold ? "\x1b[1m"
+						: r.fontStyle == FontStyle.Italic ? "\x1b[3m" : "";
 					s.Append("\x1b[" + Math.Clamp(row + 1, 1, rows) + ";" + Math.Clamp(col + 1, 1, cols) + "H" + mark + lines[i] + "\x1b[0m");
 				}
 			}

@@ -65,11 +65,11 @@ public class FighterTests
 	{
 		RoleController p = Player(1, 1);
 		Transform head = p.transform.FindChild("Head");
-		Stick(0, -5, 0, 30);
+		Stick(0, 5, 0, 30);
 		Assert.Equal(330, head.localEulerAngles.x, 0);
 		Stick(0, 0, -1, 15);
 		Assert.True(p.GetFirstPersonController());
-		Stick(0, -5, 0, 30);
+		Stick(0, 5, 0, 30);
 		Assert.Equal(285, head.localEulerAngles.x, 0);
 	}
 

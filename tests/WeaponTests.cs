@@ -124,7 +124,7 @@ public class WeaponTests
 		Assert.True(sword.GetPos().x > x + 0.5f);
 		Input.SetKey(KeyCode.Mouse0, false);
 		Input.SetKey(KeyCode.Mouse2, true);
-		Stick(0, -3, 30);
+		Stick(0, 3, 30);
 		Assert.Equal(0.6f, shield.GetPos().y, 2);
 	}
 

@@ -27,12 +27,16 @@ namespace UnityEngine
 		public static float GetAxisRaw(string axisName)
 		{
 			string[] a = ProjectSettings.Axis(axisName);
-			if (a[0] == "mouse") return mouse[int.Parse(a[1])] * 0.1f;
-			if (a[0] != "key") return 0f;
 			float v = 0f;
-			for (int i = 1; i < a.Length; i++)
-				if (now.Contains(Key(a[i]))) v += i % 2 == 1 ? 1f : -1f;
-			return Mathf.Clamp(v, -1f, 1f);
+			if (a[0] == "mouse") v = mouse[int.Parse(a[1])] * 0.1f;
+			else if (a[0] == "key")
+			{
+				for (int i = 1; i < a.Length && a[i] != "invert"; i++)
+					if (now.Contains(Key(a[i]))) v += i % 2 == 1 ? 1f : -1f;
+				v = Mathf.Clamp(v, -1f, 1f);
+			}
+			// The input manager's Invert mark flips the axis.
+			return a[a.Length - 1] == "invert" ? -v : v;
 		}
 
 		// The project's key axes snap at once (no smoothing), so GetAxis reads as GetAxisRaw.
