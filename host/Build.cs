@@ -12,13 +12,6 @@ namespace Host
 			return go;
 		}
 
-		public static GameObject Obj(string name, Transform parent, Vector3 localPosition, params Type[] components)
-		{
-			GameObject go = Obj(name, parent, components);
-			go.transform.localPosition = localPosition;
-			return go;
-		}
-
 		// A shown object: a mesh filter with the mesh and a renderer with a blank material.
 		public static GameObject Shown(string name, Transform parent, Mesh mesh, params Type[] components)
 		{

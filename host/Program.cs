@@ -64,7 +64,10 @@ namespace Host
 			Console.Write("\x1b[0m\x1b[?25h\x1b[2J\x1b[H");
 		}
 
-		// Each label at its place on a terminal grid, the selected one (bold italic) marked in reverse.
+		// Each FontStyle's terminal look: Normal, Bold, Italic, and the selected BoldAndItalic in reverse.
+		static readonly string[] marks = { "", "\x1b[1m", "\x1b[3m", "\x1b[1;7m" };
+
+		// Each label at its place on a terminal grid, in its style's look.
 		static string Draw()
 		{
 			int cols = Console.IsOutputRedirected ? 100 : Console.WindowWidth, rows = Console.IsOutputRedirected ? 30 : Console.WindowHeight;
@@ -78,9 +81,7 @@ namespace Host
 					int width = lines[i].Sum(ch => ch > 0x1100 ? 2 : 1);
 					int row = (int)((r.rect.y + r.rect.height / 2) / Screen.height * rows) - lines.Length / 2 + i;
 					int col = (int)((r.rect.x + r.rect.width / 2) / Screen.width * cols) - width / 2;
-					string mark = r.fontStyle == FontStyle.BoldAndItalic ? "\x1b[1;7m" : r.fontStyle == FontStyle.Bold ? "\x1b[1m"
-						: r.fontStyle == FontStyle.Italic ? "\x1b[3m" : "";
-					s.Append("\x1b[" + Math.Clamp(row + 1, 1, rows) + ";" + Math.Clamp(col + 1, 1, cols) + "H" + mark + lines[i] + "\x1b[0m");
+					s.Append("\x1b[" + Math.Clamp(row + 1, 1, rows) + ";" + Math.Clamp(col + 1, 1, cols) + "H" + marks[(int)r.fontStyle] + lines[i] + "\x1b[0m");
 				}
 			}
 			return s.ToString();

@@ -64,7 +64,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity, centerOfMass;
-		public bool isKinematic, useGravity = true;
+		public bool isKinematic;
 		public float mass = 1f;
 		public void WakeUp() { }
 		public Vector3 GetPointVelocity(Vector3 worldPoint) { return velocity + Vector3.Cross(angularVelocity, worldPoint - (transform.position + centerOfMass)); }
@@ -87,8 +87,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Mesh mesh;
-		public Vector3 externalAcceleration, randomAcceleration;
-		public float tearFactor;
 		public void AttachToCollider(Collider collider, bool tear = false, bool twoWayInteraction = false) { }
 	}
 
@@ -125,7 +123,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return clip != null && Time.time < endTime; } }
 		public void Play() { PlayDelayed(0f); }
 		public void PlayDelayed(float delay) { endTime = clip == null ? endTime : loop ? float.PositiveInfinity : Time.time + delay + clip.length / Mathf.Max(0.01f, Mathf.Abs(pitch)); }
-		public void Stop() { endTime = float.NegativeInfinity; }
 	}
 
 	public class AudioListener : Behaviour { }
@@ -188,7 +185,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Vector3 relativeVelocity;
 		public Collider collider { get { return gameObject.collider; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }

@@ -165,7 +165,6 @@ namespace UnityEngine
 			}
 			Time.time = target;
 			Time.deltaTime = dt * Time.timeScale;
-			RunStarts();
 			Broadcast("Update", true);
 			Broadcast("LateUpdate", true);
 			Render();

@@ -82,12 +82,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			float w = 1f / (m30 * v.x + m31 * v.y + m32 * v.z + m33);
-			return MultiplyPoint3x4(v) * w;
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 v) { return MultiplyVector(v) + new Vector3(m03, m13, m23); }
 
 		public Vector3 MultiplyVector(Vector3 v)

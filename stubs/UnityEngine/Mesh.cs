@@ -29,12 +29,6 @@ namespace UnityEngine
 
 		public int[] GetTriangles(int submesh) { return Copy(subMeshes[submesh]); }
 
-		public void SetTriangles(int[] triangles, int submesh)
-		{
-			while (subMeshes.Count <= submesh) subMeshes.Add(new int[0]);
-			subMeshes[submesh] = Copy(triangles);
-		}
-
 		// Smooth normals: each vertex sums the area-weighted normals of its triangles.
 		public void RecalculateNormals()
 		{

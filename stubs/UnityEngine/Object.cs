@@ -10,7 +10,6 @@ namespace UnityEngine
 		string nameValue;
 		public virtual string name { get { return nameValue; } set { nameValue = value; } }
 
-		public int GetInstanceID() { return id; }
 		public override int GetHashCode() { return id; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
