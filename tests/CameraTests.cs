@@ -12,11 +12,6 @@ public class CameraTests
 	// Where the view sits for a distance d behind the head.
 	static Vector3 Behind(Transform head, float d) { return head.position - d * (head.forward - 0.25f * Vector3.up); }
 
-	static void Scroll(float s, int frames)
-	{
-		for (int i = 0; i < frames; i++) { Input.MoveMouse(0, 0, s); Play.Frames(1); }
-	}
-
 	[Fact]
 	public void TheViewFollowsItsFighterAndScrollingInEndsInFirstPerson()
 	{
@@ -31,9 +26,9 @@ public class CameraTests
 		Input.SetKey(KeyCode.W, false);
 		Assert.True(Vector3.Distance(start, head.position) > 1);
 		Assert.True(Vector3.Distance(Behind(head, 4), cam.transform.position) < 0.01f);
-		Scroll(-1, 6);
+		Play.Mouse(0, 0, -1, 6);
 		Assert.False(role.GetFirstPersonController());
-		Scroll(-1, 8);
+		Play.Mouse(0, 0, -1, 8);
 		Assert.True(role.GetFirstPersonController());
 		Assert.True(Vector3.Distance(head.position, cam.transform.position) < 0.01f);
 		Assert.Empty(Engine.exceptions);
@@ -57,7 +52,7 @@ public class CameraTests
 		Play.Frames(3);
 		Assert.True(role == null);
 		Vector3 at = cam.transform.position;
-		Scroll(1, 10);
+		Play.Mouse(0, 0, 1, 10);
 		Assert.Equal(at, cam.transform.position);
 	}
 
@@ -69,13 +64,13 @@ public class CameraTests
 		Camera own = ViewOf(Fighter(0)).camera, other = ViewOf(Fighter(1)).camera;
 		Material hat = Fighter(0).transform.parent.FindChild("Substitute/HeadCloth").renderer.material;
 		other.enabled = false;
-		Scroll(-1, 30);
+		Play.Mouse(0, 0, -1, 30);
 		Assert.Equal((float)Play.Get(Fighter(0), "transparentValue"), hat.color.a);
 		own.enabled = false; other.enabled = true;
 		Play.Frames(1);
 		Assert.Equal(1, hat.color.a);
 		own.enabled = true; other.enabled = false;
-		Scroll(1, 30);
+		Play.Mouse(0, 0, 1, 30);
 		Assert.Equal(1, hat.color.a);
 	}
 

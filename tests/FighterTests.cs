@@ -8,11 +8,6 @@ public class FighterTests
 		return Object.FindObjectsOfType<RoleFeature>().First(f => !f.IsAI() && f.GetPlayerNum() == n - 1).transform.FindChild("Role").GetComponent<RoleController>();
 	}
 
-	static void Stick(float x, float y, float scroll, int frames)
-	{
-		for (int i = 0; i < frames; i++) { Input.MoveMouse(x, y, scroll); Play.Frames(1); }
-	}
-
 	[Fact]
 	public void KeysWalkRunSquatJumpAndTheMouseTurnsTheFighter()
 	{
@@ -36,7 +31,7 @@ public class FighterTests
 		Play.Frames(30);
 		Assert.Equal(ground, p.transform.position.y, 3);
 		float heading = p.transform.eulerAngles.y;
-		Stick(5, 0, 0, 15);
+		Play.Mouse(5, 0, 0, 15);
 		Assert.True(Mathf.Abs(Mathf.DeltaAngle(heading, p.transform.eulerAngles.y)) > 20);
 	}
 
@@ -65,11 +60,11 @@ public class FighterTests
 	{
 		RoleController p = Player(1, 1);
 		Transform head = p.transform.FindChild("Head");
-		Stick(0, 5, 0, 30);
+		Play.Mouse(0, 5, 0, 30);
 		Assert.Equal(330, head.localEulerAngles.x, 0);
-		Stick(0, 0, -1, 15);
+		Play.Mouse(0, 0, -1, 15);
 		Assert.True(p.GetFirstPersonController());
-		Stick(0, 5, 0, 30);
+		Play.Mouse(0, 5, 0, 30);
 		Assert.Equal(285, head.localEulerAngles.x, 0);
 	}
 

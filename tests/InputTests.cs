@@ -18,8 +18,7 @@ public class InputTests
 		Assert.True(p.left && p.leftP && !p.yes);
 		Assert.True(p.move.x < 0);
 		// Mouse up looks up: the input manager inverts the mouse's y against the pad's.
-		Input.MoveMouse(0, 10, 0);
-		Play.Frames(1);
+		Play.Mouse(0, 10, 0, 1);
 		Assert.True(p.turn.y > 0);
 	}
 

@@ -45,6 +45,12 @@ public static class Play
 
 	public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(1f / 30f); }
 
+	// The mouse moves by x and y and scrolls by scroll on each of n frames.
+	public static void Mouse(float x, float y, float scroll, int n)
+	{
+		for (int i = 0; i < n; i++) { Input.MoveMouse(x, y, scroll); Frames(1); }
+	}
+
 	// A key pressed for one frame and released the next.
 	public static void Press(KeyCode key)
 	{

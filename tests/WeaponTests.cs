@@ -120,17 +120,12 @@ public class WeaponTests
 		Play.Frames(30);
 		float x = sword.GetPos().x;
 		Input.SetKey(KeyCode.Mouse0, true);
-		Stick(3, 0, 10);
+		Play.Mouse(3, 0, 0, 10);
 		Assert.True(sword.GetPos().x > x + 0.5f);
 		Input.SetKey(KeyCode.Mouse0, false);
 		Input.SetKey(KeyCode.Mouse2, true);
-		Stick(0, 3, 30);
+		Play.Mouse(0, 3, 0, 30);
 		Assert.Equal(0.6f, shield.GetPos().y, 2);
-	}
-
-	static void Stick(float x, float y, int frames)
-	{
-		for (int i = 0; i < frames; i++) { Input.MoveMouse(x, y, 0); Play.Frames(1); }
 	}
 
 	[Fact]
