@@ -249,7 +249,7 @@ public class ArrowSet : MonoBehaviour {
 						other.GetComponent<FleshHurt>().GetArrowHurt(Random.Range(0.5f, 1.0f) * mass * lastSpeed, other.transform.TransformPoint(relativePos), lastPos0);
 					}
 					//当头部伤口较大
-					if (lastSpeed > 75f) {
+					else if (lastSpeed > 75f) {
 						AttachTo(other.transform);
 						// The arrow shaft is pushed along its axis between -0.45 and 0.25 to show
 						// how deep it went.

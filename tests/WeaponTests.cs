@@ -43,6 +43,17 @@ public class WeaponTests
 		Input.SetKey(KeyCode.Y, false); Play.Frames(1);
 	}
 
+	// Attack nocks, defend held for draw frames draws, letting it go looses: returns the arrow in flight.
+	static ArrowSet Loose(WeaponSet bow, int draw)
+	{
+		Input.SetKey(KeyCode.Mouse0, true); Play.Frames(3);
+		Input.SetKey(KeyCode.Mouse1, true); Play.Frames(draw);
+		ArrowSet arrow = ((Transform)Play.Get(bow, "currentArrow")).GetComponent<ArrowSet>();
+		Input.SetKey(KeyCode.Mouse1, false); Play.Frames(3);
+		Input.SetKey(KeyCode.Mouse0, false);
+		return arrow;
+	}
+
 	static float Alpha(WeaponSet w) { return ((Material[])Play.Get(w, "materials"))[0].color.a; }
 
 	[Fact]
@@ -144,18 +155,20 @@ public class WeaponTests
 		Play.Frames(10);
 		Assert.False(bow.IsArrowOn());
 		Assert.Equal(3, e.ArrowNum());
-		Input.SetKey(KeyCode.Mouse0, true);
-		Play.Frames(3);
-		Input.SetKey(KeyCode.Mouse1, true);
-		Play.Frames(40);
-		ArrowSet arrow = ((Transform)Play.Get(bow, "currentArrow")).GetComponent<ArrowSet>();
-		Input.SetKey(KeyCode.Mouse1, false);
-		Play.Frames(3);
+		RoleController enemy = Role(2);
+		// Drawn briefly, below 60: a head hit that passes the roll only glances back, slowed once.
+		ArrowSet arrow = Loose(bow, 20);
+		Vector3 v = arrow.rigidbody.velocity;
+		Assert.True((float)Play.Get(arrow, "lastSpeed") < 60);
+		Random.seed = 8;
+		arrow.gameObject.SendMessage("OnTriggerEnter", enemy.transform.FindChild("Head/HeadFlesh").collider);
+		Assert.Equal(-0.1f * v, arrow.rigidbody.velocity);
+		Play.Frames(10);
+		arrow = Loose(bow, 40);
 		Assert.False(bow.IsArrowOn());
 		// Drawn under full, below 75: a body hit always sticks.
 		float speed = (float)Play.Get(arrow, "lastSpeed");
 		Assert.True(speed > 30 && speed < 75, "" + speed);
-		RoleController enemy = Role(2);
 		arrow.gameObject.SendMessage("OnTriggerEnter", enemy.transform.FindChild("Body/BodyFlesh").collider);
 		Play.Frames(3);
 		Assert.True((bool)Play.Get(arrow, "hasInserted"));
