@@ -193,8 +193,6 @@ public partial class FleshHurt : MonoBehaviour
 
     public void FreeBlood() //角色死亡后，所有血液脱离父亲（原则上父亲是角色，死亡后若发送血量损失会导致bug，因此以此方式）
     {
-        // Makes sure a wound exists and is placed before it is detached.
-        SetHurtEffect(0.25f);
         if (bloodWound)
         {
             // Only body and head wounds are moved to new parents; others stay on their part.

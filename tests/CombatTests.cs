@@ -97,6 +97,8 @@ public class CombatTests
 		Assert.Equal(person, handle.parent);
 		Assert.False(hat.rigidbody.isKinematic || handle.rigidbody.isKinematic);
 		Assert.NotNull(headCloth.FindChild("BloodWound"));
+		// Only the wounded head bleeds on.
+		Assert.Null(handle.FindChild("BloodWound"));
 		Play.Frames(150);
 		Assert.Null(headCloth.GetComponent<Head>());
 		Assert.False(cloth.GetComponent<InteractiveCloth>().enabled);
