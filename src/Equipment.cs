@@ -20,9 +20,7 @@ public class Equipment : MonoBehaviour
     {
         roleController = GetComponent<RoleController>();
 
-        // Sized for maxWeapon + 2 siblings; a parent with more children than that overflows this
-        // array in the loop below.
-        Transform[] allChildren = new Transform[maxWeapon + 2];
+        Transform[] allChildren = new Transform[transform.parent.childCount];
         int childCount = 0;
         // childCount keeps its final value, so the next loop visits exactly the siblings copied
         // here.

@@ -76,6 +76,21 @@ public class WeaponTests
 	}
 
 	[Fact]
+	public void AFighterWithModelsBesideEveryWeaponStoresThemAll()
+	{
+		Host.Game.Load();
+		Transform person = ((GameObject)Resources.Load("Role/Person")).transform;
+		Transform[] models = { Engine.Prefab("Model/0", () => new GameObject("Model")).transform, Engine.Prefab("Model/1", () => new GameObject("Model")).transform };
+		foreach (Transform m in models) m.parent = person;
+		RoleController p;
+		try { p = Fighter(new RoleFeature.InitialWeapons { singleHandSword0 = true, singleHandSword1 = true, sheild = true, bow = true }); }
+		finally { foreach (Transform m in models) m.parent = null; }
+		Assert.Equal(9, p.transform.parent.childCount);
+		Assert.Equal(4, p.GetComponent<Equipment>().MeleeWeaponNum());
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void PickedUpWeaponsAreSearchedFromTheCursorWrappingOverTheSlots()
 	{
 		RoleController p = Fighter(new RoleFeature.InitialWeapons());
