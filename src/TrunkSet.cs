@@ -201,9 +201,9 @@ public class TrunkSet : MonoBehaviour {
 							}
 							if (tree[treeLength].relTrunks[k] == -1) {
 								tree[treeLength].relTrunks[k] = relTrunk;
-								if (tree[relTrunk].relTrunks[0] == -1) {
+								if (tree[relTrunk].relTrunks.Length > 0 && tree[relTrunk].relTrunks[0] == -1) {
 									tree[relTrunk].relTrunks[0] = treeLength;
-								} else if (tree[relTrunk].relTrunks[1] == -1) {
+								} else if (tree[relTrunk].relTrunks.Length > 0 && tree[relTrunk].relTrunks[1] == -1) {
 									tree[relTrunk].relTrunks[1] = treeLength;
 								} else {
 									tree[relTrunk].relTrunks = new int[0];
@@ -214,7 +214,7 @@ public class TrunkSet : MonoBehaviour {
 								break;
 							} else if (tree[treeLength].relTrunks[k] == relTrunk) {
 								break;
-							} else {
+							} else if (k == 1) {
 								tree[treeLength].relTrunks = new int[0];
 								if (ifLevel) {
 									tree[treeLength].relPos = new Vector2(-tree[treeLength].relPos.magnitude, 0);
@@ -344,7 +344,7 @@ public class TrunkSet : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Appends o1 to o2's -1-terminated neighbour list unless it is already there.
+	/// Appends o1 to o2's -1-terminated neighbour list unless it is already there or the list is full.
 	/// </summary>
 	void AssociateUniquePoints(int o1, int o2, ref UniquePoint[] uniquePoints)
 	{
@@ -356,7 +356,7 @@ public class TrunkSet : MonoBehaviour {
 		}
 		else
 		{
-			for (int i=0; i<maxRelPoints; i++)
+			for (int i=0; i<maxRelPoints-1; i++)
 			{
 				if (uniquePoints[o2].relPoints[i] == o1)
 				{

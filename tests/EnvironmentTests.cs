@@ -137,6 +137,34 @@ public class EnvironmentTests
 		}
 	}
 
+	// Each (y, z) gives a left and right vertex; TrunkSet pairs them into segments, in this order.
+	static Vector3[] Pairs(params float[] yz)
+	{
+		return Enumerable.Range(0, yz.Length).Select(i => new Vector3(i % 2 - 0.5f, yz[i / 2 * 2], yz[i / 2 * 2 + 1])).ToArray();
+	}
+
+	static Trunk[] Segments(Vector3[] vertices, params int[] triangles)
+	{
+		GameObject trunk = Host.Build.Shown("Trunk", null, new Mesh { vertices = vertices, triangles = triangles }, typeof(TrunkSet));
+		trunk.renderer.enabled = false;
+		Play.Frames(1);
+		return (Trunk[])Play.Get(trunk.GetComponent<TrunkSet>(), "tree");
+	}
+
+	[Fact]
+	public void ATrunkSegmentLinksToBothSegmentsBuiltBesideIt_AndCrowdedMeshesStillBuild()
+	{
+		Play.Start();
+		Assert.Equal(new[] { 0, 1 }, Segments(Pairs(0, 0, 2, 0, 1, 0), 0, 4, 1, 1, 4, 5, 4, 2, 5, 5, 2, 3)[2].relTrunks);
+		// The first segment's links overflow at its third neighbour; a fourth leaves it with none.
+		Trunk[] hub = Segments(Pairs(0, 0, 1, 0, -1, 0, 0, 1, 0, -1), 0, 1, 2, 0, 2, 3, 0, 4, 5, 1, 6, 7, 1, 8, 9);
+		Assert.Empty(hub[0].relTrunks);
+		Assert.Equal(new[] { 0 }, hub[4].relTrunks);
+		// A point with seven neighbours keeps six.
+		Segments(Pairs(0, 0, 1, 0, 2, 0, 3, 0), 0, 1, 2, 0, 2, 3, 0, 3, 4, 0, 4, 5, 0, 5, 6, 0, 6, 7);
+		Assert.Empty(Engine.exceptions);
+	}
+
 	[Fact]
 	public void ATreeSetHandsAllItsPartsToItsParentAndGoes()
 	{
