@@ -8,7 +8,7 @@ namespace Host
 			Engine.Prefab("Weapon/ShuangshouYanlingdao", () => Weapon("ShuangshouYanlingdao", WeaponType.Sword, WeaponHand.TwoHand, "Sword"));
 			Engine.Prefab("Weapon/DanshouYanlingdao", () => Weapon("DanshouYanlingdao", WeaponType.Sword, WeaponHand.OneHand, "Sword"));
 			Engine.Prefab("Weapon/Tengpai", () => Weapon("Tengpai", WeaponType.Shield, WeaponHand.OneHand, "Shield"));
-			// The bow keeps TwoHand: GetWore gives it the other hand for the string.
+			// The bow is TwoHand, so Equipment keeps free the other hand that GetWore puts on the string.
 			Engine.Prefab("Weapon/Bow", () => Weapon("Bow", WeaponType.Bow, WeaponHand.TwoHand, "Bow"));
 			Engine.Prefab("Weapon/Arrow", Arrow);
 		}

@@ -189,7 +189,7 @@ public class WeaponSet : MonoBehaviour {
 				handle = handleArea.FindChild("RightHandle");
 			}
 			
-			if(weaponHand == WeaponHand.TwoHand) {
+			if(weaponHand == WeaponHand.TwoHand || weaponType == WeaponType.Bow) {
 				if(armState == ArmState.Lefthand) {
 					subHandle = handleArea.FindChild("RightHandle");
 				}

@@ -155,6 +155,19 @@ public class WeaponTests
 	}
 
 	[Fact]
+	public void ABowMadeOneHandedStillTakesTheOtherHandForItsString()
+	{
+		Host.Game.Load();
+		WeaponSet bow = ((GameObject)Resources.Load("Weapon/Bow")).GetComponent<WeaponSet>();
+		bow.weaponHand = WeaponHand.OneHand;
+		try { Fighter(new RoleFeature.InitialWeapons { doubleHandsSword = false, bow = true }); }
+		finally { bow.weaponHand = WeaponHand.TwoHand; }
+		YWith(KeyCode.Mouse0);
+		Play.Frames(20);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void AttackNocksDefendDrawsLettingGoLoosesAnArrowThatSticksAndWoundsUndrawnItGoesBack()
 	{
 		RoleController p = Fighter(new RoleFeature.InitialWeapons { doubleHandsSword = false, bow = true, arrowNum = 3 });
