@@ -16,6 +16,9 @@ public class InputTests
 		Input.SetKey(KeyCode.LeftArrow, true);
 		Play.Frames(1);
 		Assert.True(p.left && p.leftP && !p.yes);
+		// The release is found on the key let go, not on its alternate.
+		Assert.True(GamepadInput.GameInput.GetButtonUp(GamepadInput.Button.A, GamepadInput.Index.Zero));
+		Assert.True(GamepadInput.GameInput.GetButtonUp(GamepadInput.Button.A, GamepadInput.Index.Any));
 		Assert.True(p.move.x < 0);
 		// Mouse up looks up: the input manager inverts the mouse's y against the pad's.
 		Play.Mouse(0, 10, 0, 1);

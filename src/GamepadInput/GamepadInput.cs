@@ -27,7 +27,7 @@ namespace GamepadInput
 		/// </summary>
 		public static bool GetButtonUp(Button button, Index controlIndex)
 		{
-			KeyCode code = GetKeycode(button, controlIndex);
+			KeyCode code = GetKeycode(button, controlIndex, true);
 			return Input.GetKeyUp(code);
 		}
 		
@@ -129,12 +129,18 @@ namespace GamepadInput
 			return input;
 		}
 		
+		// For a release (up) the chooser looks for the key let go this frame, not one held.
+		private static bool Held(KeyCode key, bool up)
+		{
+			return up ? Input.GetKeyUp(key) : Input.GetKey(key);
+		}
+
 		/// <summary>
 		/// Returns one KeyCode for a button and an index. Where a button has two keyboard keys, the
-		/// first is returned if it is currently held and the second otherwise, so GetButton is true
-		/// while either key is held.
+		/// first is returned if it is currently held (for up, let go this frame) and the second
+		/// otherwise, so GetButton is true while either key is held.
 		/// </summary>
-		private static KeyCode GetKeycode(Button button, Index controlIndex)
+		private static KeyCode GetKeycode(Button button, Index controlIndex, bool up = false)
 		{
 			switch (controlIndex)
 			{
@@ -143,10 +149,10 @@ namespace GamepadInput
 				switch (button)
 				{
 				case Button.A:
-					if (Input.GetKey(KeyCode.Return) == true) return KeyCode.Return;
+					if (Held(KeyCode.Return, up) == true) return KeyCode.Return;
 					return KeyCode.KeypadEnter;
 				case Button.B:
-					if (Input.GetKey(KeyCode.Backspace) == true) return KeyCode.Backspace;
+					if (Held(KeyCode.Backspace, up) == true) return KeyCode.Backspace;
 					return KeyCode.Delete;
 				case Button.X:
 					return KeyCode.X;
@@ -155,10 +161,10 @@ namespace GamepadInput
 				case Button.RT:
 					return KeyCode.Mouse0;
 				case Button.LT:
-					if (Input.GetKey(KeyCode.Space) == true) return KeyCode.Space;
+					if (Held(KeyCode.Space, up) == true) return KeyCode.Space;
 					return KeyCode.Keypad0;
 				case Button.LB:
-					if (Input.GetKey(KeyCode.LeftControl) == true) return KeyCode.LeftControl;
+					if (Held(KeyCode.LeftControl, up) == true) return KeyCode.LeftControl;
 					return KeyCode.RightControl;
 				case Button.RB:
 					return KeyCode.Mouse1;
@@ -167,7 +173,7 @@ namespace GamepadInput
 				case Button.Start:
 					return KeyCode.P;
 				case Button.LS:
-					if (Input.GetKey(KeyCode.LeftShift) == true) return KeyCode.LeftShift;
+					if (Held(KeyCode.LeftShift, up) == true) return KeyCode.LeftShift;
 					return KeyCode.RightShift;
 				case Button.RS:
 					return KeyCode.Mouse2;
@@ -294,52 +300,53 @@ namespace GamepadInput
 					return KeyCode.Joystick4Button11;
 				}
 				break;
-			// A keyboard or mouse key bound to the button wins while it is held. Otherwise the
-			// JoystickButtonN code is returned, which Unity matches on any joystick.
+			// A keyboard or mouse key bound to the button wins while it is held (for up, in the frame
+			// it is let go). Otherwise the JoystickButtonN code is returned, which Unity matches on
+			// any joystick.
 			case Index.Any:
 				//键盘优先，否则任意手柄
 				switch (button)
 				{
 				case Button.A:
-					if (Input.GetKey(KeyCode.Return) == true) return KeyCode.Return;
-					if (Input.GetKey(KeyCode.KeypadEnter) == true) return KeyCode.KeypadEnter;
+					if (Held(KeyCode.Return, up) == true) return KeyCode.Return;
+					if (Held(KeyCode.KeypadEnter, up) == true) return KeyCode.KeypadEnter;
 					return KeyCode.JoystickButton2;
 				case Button.B:
-					if (Input.GetKey(KeyCode.Backspace) == true) return KeyCode.Backspace;
-					if (Input.GetKey(KeyCode.Delete) == true) return KeyCode.Delete;
+					if (Held(KeyCode.Backspace, up) == true) return KeyCode.Backspace;
+					if (Held(KeyCode.Delete, up) == true) return KeyCode.Delete;
 					return KeyCode.JoystickButton1;
 				case Button.X:
-					if (Input.GetKey(KeyCode.X) == true) return KeyCode.X;
+					if (Held(KeyCode.X, up) == true) return KeyCode.X;
 					return KeyCode.JoystickButton3;
 				case Button.Y:
-					if (Input.GetKey(KeyCode.Y) == true) return KeyCode.Y;
+					if (Held(KeyCode.Y, up) == true) return KeyCode.Y;
 					return KeyCode.JoystickButton0;
 				case Button.RT:
-					if (Input.GetKey(KeyCode.Mouse0) == true) return KeyCode.Mouse0;
+					if (Held(KeyCode.Mouse0, up) == true) return KeyCode.Mouse0;
 					return KeyCode.JoystickButton5;
 				case Button.LT:
-					if (Input.GetKey(KeyCode.Space) == true) return KeyCode.Space;
-					if (Input.GetKey(KeyCode.Keypad0) == true) return KeyCode.Keypad0;
+					if (Held(KeyCode.Space, up) == true) return KeyCode.Space;
+					if (Held(KeyCode.Keypad0, up) == true) return KeyCode.Keypad0;
 					return KeyCode.JoystickButton4;
 				case Button.LB:
-					if (Input.GetKey(KeyCode.LeftControl) == true) return KeyCode.LeftControl;
-					if (Input.GetKey(KeyCode.RightControl) == true) return KeyCode.RightControl;
+					if (Held(KeyCode.LeftControl, up) == true) return KeyCode.LeftControl;
+					if (Held(KeyCode.RightControl, up) == true) return KeyCode.RightControl;
 					return KeyCode.JoystickButton6;
 				case Button.RB:
-					if (Input.GetKey(KeyCode.Mouse1) == true) return KeyCode.Mouse1;
+					if (Held(KeyCode.Mouse1, up) == true) return KeyCode.Mouse1;
 					return KeyCode.JoystickButton7;
 				case Button.Back:
-					if (Input.GetKey(KeyCode.Escape) == true) return KeyCode.Escape;
+					if (Held(KeyCode.Escape, up) == true) return KeyCode.Escape;
 					return KeyCode.JoystickButton8;
 				case Button.Start:
-					if (Input.GetKey(KeyCode.P) == true) return KeyCode.P;
+					if (Held(KeyCode.P, up) == true) return KeyCode.P;
 					return KeyCode.JoystickButton9;
 				case Button.LS:
-					if (Input.GetKey(KeyCode.LeftShift) == true) return KeyCode.LeftShift;
-					if (Input.GetKey(KeyCode.RightShift) == true) return KeyCode.RightShift;
+					if (Held(KeyCode.LeftShift, up) == true) return KeyCode.LeftShift;
+					if (Held(KeyCode.RightShift, up) == true) return KeyCode.RightShift;
 					return KeyCode.JoystickButton10;
 				case Button.RS:
-					if (Input.GetKey(KeyCode.Mouse2) == true) return KeyCode.Mouse2;
+					if (Held(KeyCode.Mouse2, up) == true) return KeyCode.Mouse2;
 					return KeyCode.JoystickButton11;
 				}
 				break;
