@@ -1712,13 +1712,15 @@ public class AIInput : MonoBehaviour {
         input.moveDR[frameCount] = input.moveD;
         //计算角度
         input.moveA = 0;
-        // The last countNum stored angles are averaged with equal weight. The slots are indexed by
+        // The last countNum stored angles are averaged with equal weight, each as its turn from
+        // moveD, so angles either side of the 0/360 seam average near it. The slots are indexed by
         // Time.frameCount, which counts rendered frames, so several fixed steps in one frame
         // overwrite the same slot.
         for (int p = 0; p < countNum; p++)
         {
-            input.moveA += 1f / countNum * input.moveDR[p];
+            input.moveA += 1f / countNum * Angle.Minus(input.moveDR[p], input.moveD);
         }
+        input.moveA = Angle.Plus(input.moveD, input.moveA);
         //平滑速度
         input.moveV = GetValue(input.move,input.moveD);
         //记录速度
@@ -1732,7 +1734,7 @@ public class AIInput : MonoBehaviour {
             float v1 = input.moveVR[(frameCount2 + 1) % 3];
             float v2 = input.moveVR[(frameCount2 + 2) % 3];
             float v3 = input.moveVR[(frameCount2) % 3];
-            if (v1 > v2 && v3 - v2 > 0.2 && Mathf.Abs(input.moveD - input.moveA) < 45)
+            if (v1 > v2 && v3 - v2 > 0.2 && Mathf.Abs(Angle.Minus(input.moveD, input.moveA)) < 45)
             {
                 input.runP = true;
             }

@@ -197,14 +197,15 @@ public class PlayerInput : MonoBehaviour
             }
             player[k].moveD = GetAngle(player[k].move, player[k].moveD);
 
-            // moveA is a plain mean of the last 10 angles, so values near the 0/360 seam average
-            // to about 180.
+            // moveA is the mean of the last 10 angles, each taken as its turn from moveD, so
+            // angles either side of the 0/360 seam average near it.
             player[k].moveDR[frameCount] = player[k].moveD;
             player[k].moveA = 0;
             for (int j = 0; j < countNum; j++)
             {
-                player[k].moveA += 1f / countNum * player[k].moveDR[j];
+                player[k].moveA += 1f / countNum * Angle.Minus(player[k].moveDR[j], player[k].moveD);
             }
+            player[k].moveA = Angle.Plus(player[k].moveD, player[k].moveA);
 
             player[k].moveV = GetValue(player[k].move, player[k].moveD);
 
@@ -217,7 +218,7 @@ public class PlayerInput : MonoBehaviour
                 float temp1 = player[k].moveVR[(frameCount2 + 1) % 3];
                 float temp2 = player[k].moveVR[(frameCount2 + 2) % 3];
                 float temp3 = player[k].moveVR[frameCount2];
-                if (temp1 > temp2 && temp3 - temp2 > 0.2f && Mathf.Abs(player[k].moveD - player[k].moveA) < 45)
+                if (temp1 > temp2 && temp3 - temp2 > 0.2f && Mathf.Abs(Angle.Minus(player[k].moveD, player[k].moveA)) < 45)
                 {
                     player[k].runP = true;
                 }

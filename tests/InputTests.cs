@@ -54,5 +54,15 @@ public class InputTests
 		Input.SetKey(KeyCode.D, true);
 		Play.Frames(1);
 		Assert.True(p.runP);
+		// Swung from up-right to down-right, a tap to the right runs: the way taken crosses the 0/360 seam.
+		Input.SetKey(KeyCode.W, true);
+		Play.Frames(10);
+		Input.SetKey(KeyCode.W, false); Input.SetKey(KeyCode.S, true);
+		Play.Frames(5);
+		Input.SetKey(KeyCode.D, false); Input.SetKey(KeyCode.S, false);
+		Play.Frames(1);
+		Input.SetKey(KeyCode.D, true);
+		Play.Frames(1);
+		Assert.True(p.runP);
 	}
 }
