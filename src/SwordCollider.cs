@@ -117,6 +117,9 @@ public class SwordCollider : MonoBehaviour {
 			mesh.vertices = vertices;
 			mesh.RecalculateNormals();
 			mesh.RecalculateBounds();
+			// The collider keeps the shape it was handed; it takes the stretched one only anew.
+			meshCollider.sharedMesh = null;
+			meshCollider.sharedMesh = mesh;
 			
 			meshCollider.enabled = true;
 			meshCollider.convex = true;
