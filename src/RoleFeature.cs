@@ -156,12 +156,12 @@ public class RoleFeature: MonoBehaviour
 	public void RebuildAI ()
 	{
 		//从已经存在的AI1中设定变异后的AI2
-		if(Random.value/10 > 0.05f)aiInfo.handState = HandState.Left;//新产生的AI固定左手优先
-		else aiInfo.handState = HandState.Right;//一定概率产生右手AI
 		// A new AIInfo is built from the stored survivor, then each tuning value below is scaled
 		// by its own random factor in 0.85–1.15. For example, an attackGap of 2 ends up between
 		// 1.7 and 2.3.
 		aiInfo = new AIInfo(AIManager.survivedAI);
+		if(Random.value/10 > 0.05f)aiInfo.handState = HandState.Left;//新产生的AI固定左手优先
+		else aiInfo.handState = HandState.Right;//一定概率产生右手AI
 		aiInfo.attackGap *= Random.Range(0.85f, 1.15f);
 		aiInfo.attackLast *= Random.Range(0.85f, 1.15f);
 		aiInfo.meleeAttackDis *= Random.Range(0.85f, 1.15f);
