@@ -37,6 +37,8 @@ public class CamWatch : MonoBehaviour {
 				ncount ++;
 			}
 		}
+		// No role left to watch.
+		if (ncount == trans.Length) return;
 		mid /= (trans.Length - ncount);
 		int index = 0;
 		float mdis = 10000;

@@ -42,7 +42,7 @@ public class ObjectProbe : MonoBehaviour {
 	void OnTriggerEnter(Collider other){
 		// Only objects two levels under a parent named "System" are picked up; the collider's
 		// parent is handed over as the item.
-		if (other.transform.parent.parent.name == "System"){
+		if (other.transform.parent && other.transform.parent.parent && other.transform.parent.parent.name == "System"){
 			if (other.gameObject.layer == LayerMask.NameToLayer("Weapon")){
 				transform.parent.GetComponent<Equipment>().GetEquipment(other.transform.parent);
 			}

@@ -11,7 +11,7 @@ public class SampleHeight : MonoBehaviour {
 	void LateUpdate () {
 		transform.position = new Vector3(
 			transform.position.x,
-			Terrain.activeTerrain.SampleHeight(transform.position),
+			Terrain.activeTerrain.SampleHeight(transform.position) + Terrain.activeTerrain.transform.position.y,
 			transform.position.z);
 	}
 }

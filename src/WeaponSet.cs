@@ -1123,7 +1123,7 @@ public class WeaponSet : MonoBehaviour {
 	
 	public float GetRadiusValue() {
 		// At the rim z=0 and rhov=1, so this returns 1. Pointing straight forward returns 0.8.
-		float rhov = new Vector2(pos.x, pos.z).magnitude;
+		float rhov = new Vector2(pos.x, pos.y).magnitude;
 		return 0.8f + 0.2f * Mathf.Pow(rhov, 0.5f);
 	}
 	
