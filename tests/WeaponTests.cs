@@ -188,7 +188,7 @@ public class WeaponTests
 		ArrowSet arrow = Loose(bow, 20);
 		Vector3 v = arrow.rigidbody.velocity;
 		Assert.True((float)Play.Get(arrow, "lastSpeed") < 60);
-		Random.seed = 8;
+		Random.seed = 8; // its first value passes the roll
 		arrow.gameObject.SendMessage("OnTriggerEnter", enemy.transform.FindChild("Head/HeadFlesh").collider);
 		Assert.Equal(-0.1f * v, arrow.rigidbody.velocity);
 		Play.Frames(10);
