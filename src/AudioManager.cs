@@ -430,7 +430,7 @@ public class AudioManager : MonoBehaviour {
 				// The integer range excludes the upper bound and index 0, so the clip just
 				// returned is never picked twice running; for example, [A,B,C] with ran 2 becomes
 				// [C,B,A] and returns C, which the next pick cannot reach.
-				int ran = (int)Random.Range (1, clip.Length);
+				int ran = Random.Range (1, clip.Length);
 				AudioClip ach = clip[0];
 				clip[0] = clip[ran];
 				clip[ran] = ach;

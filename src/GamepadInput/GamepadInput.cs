@@ -394,9 +394,8 @@ namespace GamepadInput
 			// Returns at the first held button or non-zero stick or D-pad, checked in the order
 			// written. Axes are read smoothed, and any value other than Vector2.zero counts as
 			// active.
-			GamepadState state = new GamepadState();
 			if (GetButton(Button.A, controlIndex) || GetButton(Button.B, controlIndex) || 
-			    GetButton(Button.Y, controlIndex) || (state.X = GetButton(Button.X, controlIndex))) return true;
+			    GetButton(Button.Y, controlIndex) || GetButton(Button.X, controlIndex)) return true;
 
 			if (GetButton(Button.RT, controlIndex) || GetButton(Button.LT, controlIndex) || 
 			    GetButton(Button.Back, controlIndex) || GetButton(Button.Start, controlIndex) || 
