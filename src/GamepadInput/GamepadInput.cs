@@ -86,7 +86,7 @@ namespace GamepadInput
 				}
 				
 				//手柄2接受键盘
-				if (controlIndex == 0)
+				if (controlIndex == Index.Any)
 				{
 					// For the zero value of Index, the same axis with suffix 5 is added to the
 					// first reading and the sum is clamped. For example, x of 0.8 plus 0.5 gives
@@ -352,8 +352,8 @@ namespace GamepadInput
 				break;
 			}
 			
-			// Reached only for an index or button without a case; 0 is KeyCode.None.
-			return 0;
+			// Reached only for an index or button without a case.
+			return KeyCode.None;
 		}
 		
 		//所有按钮
