@@ -177,17 +177,16 @@ public class GameSystem : MonoBehaviour {
 			
             startTime=Time.time;
 
-            // temp counts human slots and temp2 counts computer slots. Both decide the camera
-            // split and the computer look below.
-            int temp = 0;
-            int temp2 = 0;
+            // Both counts decide the camera split and the computer look below.
+            int playerCount = 0;
+            int computerCount = 0;
 			for(int i=0; i<campNum; i++){
 				for(int j=0; j<maxWarriors; j++){
 					if(warrior[i,j]>0){
-						temp++;
+						playerCount++;
 					}
 					else if(warrior[i,j]==-1){
-						temp2++;
+						computerCount++;
 					}
 				}
 			}
@@ -219,7 +218,7 @@ public class GameSystem : MonoBehaviour {
 							
 							// Only humans get screen areas when any human is present. tempNum
 							// numbers them in slot order.
-							tempRect=GetRect(tempNum, temp);
+							tempRect=GetRect(tempNum, playerCount);
 							tempNum++;
 							
 							tempDesignation.roleControlInfo.camp=i+1;
@@ -229,7 +228,7 @@ public class GameSystem : MonoBehaviour {
 							GameObject tempObject;
 							// With more than four computers a different cloth variant is used, and
 							// no computer gets a split-screen view.
-							if(temp2<=4){
+							if(computerCount<=4){
 								tempObject=Instantiate(Resources.Load ("Role/Person"), tempPos, tempRot) as GameObject;
 								tempObject.GetComponentInChildren<Head>().SetHeadAndElse(i);
 								tempObject.GetComponentInChildren<BodyCloth>().SetBodyCloth(5, i);
@@ -245,9 +244,9 @@ public class GameSystem : MonoBehaviour {
 							tempDesignation.roleControlInfo.isAI=true;
 							// In a computer-only match of up to four fighters, each computer gets
 							// a view, split by the computer count.
-							if(temp==0 && temp2<=4){//no player
+							if(playerCount==0 && computerCount<=4){//no player
 								tempDesignation.roleControlInfo.withCam=true;
-								tempRect=GetRect(tempNum, temp2);
+								tempRect=GetRect(tempNum, computerCount);
 								tempNum++;
 							}
 							else{
@@ -273,15 +272,15 @@ public class GameSystem : MonoBehaviour {
 				}
             }
 
-			if(temp==0){//computer battle
+			if(playerCount==0){//computer battle
 				computerOnly=true;
 			}
 
-			if (temp == 0)
+			if (playerCount == 0)
 			{
 				// Too many computers to split the screen: one overview camera is spawned, with
 				// CamWatch in place of CameraSet.
-				if (temp2 > 4)
+				if (computerCount > 4)
 				{
 					GameObject camera=(GameObject)Instantiate(Resources.Load ("Camera/Main Camera"), new Vector3(0, 15, -10), Quaternion.identity);
 					Destroy(camera.GetComponent<CameraSet>());
